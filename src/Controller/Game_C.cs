@@ -99,6 +99,7 @@ namespace Controller
 		public Sprite sprWhiteAreaNormal, sprWhiteAreaRotated;
 		public GameObject goLeftArrowBorder, goUpArrowBorder;
 		public Player.Model compPlayer;
+		public Player.Model obj_player;
 
 		//Flag para pause a movimentacao/tiro durante creditos,
 		//evitando erros por fechar paredes muito rapidamente
