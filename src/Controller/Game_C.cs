@@ -434,7 +434,8 @@ namespace Controller
 			GUI_C.Instance.FadeTimer(1f, 0.3f);
 			GUI_C.Instance.FadeComboNumberLabel(1f, 0.3f);
 
-			//Reativamos a contagem, voltando para o jogo real
+			//Reativamos a contagem do zero, voltando para o jogo real
+			timer = 0;
 			canCount = true;
 
 			//Reativamos o pulso do player para continuar o ciclo do jogo
