@@ -55,7 +55,6 @@ public static class Scene
 		pfbMover.AddComponent<Mover.Model>();
 		goMovers.AddComponent<MoverPooler>().pfbMover = pfbMover;
 
-		PatternSpawner spawner = new GameObject("Pattern Spawner").AddComponent<PatternSpawner>();
 		Fill(new GameObject("GUI").AddComponent<GUI_C>());
 
 		SFX_C sfx = new GameObject("SFX").AddComponent<SFX_C>();
@@ -73,7 +72,8 @@ public static class Scene
 		Game_C game = goGame.AddComponent<Game_C>();
 		Fill(game);
 		game.compAudio = music;
-		game.pattern_spawner = spawner;
+		//Depois de Game_C, para ler a posição da música já atualizada no quadro
+		game.pattern_spawner = new GameObject("Pattern Spawner").AddComponent<PatternSpawner>();
 		game.compPlayer = game.obj_player = new GameObject("Player").AddComponent<Player.Model>();
 		game.obj_player.gameObject.AddComponent<SpriteRenderer>();
 		game.obj_player.gameObject.AddComponent<Player_C>();
@@ -92,7 +92,7 @@ public static class Scene
 			goShooter.AddComponent<Player.Model>();
 			goShooter.AddComponent<AutomaticShooter>().shooterID = id;
 		}
-		return args.Length > 1 ? float.Parse(args[args.Length - 1]) : 75f;
+		return args.Length > 1 && float.TryParse(args[args.Length - 1], out float seconds) ? seconds : 75f;
 	}
 
 	public static void Run(float seconds)
