@@ -1,5 +1,4 @@
 // Stand-in for SimpleJSON: reading only, handing the parsing to System.Text.Json.
-using System.Linq;
 using System.Text.Json;
 
 namespace SimpleJSON
@@ -12,7 +11,7 @@ namespace SimpleJSON
 		}
 	}
 
-	/// <summary>A missing key or index gives an empty node: Count 0, Value "".</summary>
+	/// <summary>A missing key gives an empty node, of Count 0.</summary>
 	public class JSONNode
 	{
 		private readonly JsonElement element;
@@ -22,15 +21,14 @@ namespace SimpleJSON
 			this.element = element;
 		}
 
-		public JSONNode this[string key] => new JSONNode(element.ValueKind == JsonValueKind.Object && element.TryGetProperty(key, out JsonElement e) ? e : default);
+		public JSONNode this[string key] => new JSONNode(element.TryGetProperty(key, out JsonElement e) ? e : default);
 
-		public JSONNode this[int index] => new JSONNode(index < Count ? element[index] : default);
+		public JSONNode this[int index] => new JSONNode(element[index]);
 
-		public int Count => element.ValueKind == JsonValueKind.Array ? element.GetArrayLength()
-			: element.ValueKind == JsonValueKind.Object ? element.EnumerateObject().Count() : 0;
+		public int Count => element.ValueKind == JsonValueKind.Array ? element.GetArrayLength() : 0;
 
-		public float AsFloat => element.ValueKind == JsonValueKind.Number ? element.GetSingle() : float.Parse(Value, System.Globalization.CultureInfo.InvariantCulture);
+		public float AsFloat => element.GetSingle();
 
-		public string Value => element.ValueKind == JsonValueKind.String ? element.GetString() : element.ValueKind == JsonValueKind.Undefined ? "" : element.GetRawText();
+		public string Value => element.GetString();
 	}
 }

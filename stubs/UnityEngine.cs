@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -57,7 +56,7 @@ namespace UnityEngine
 
 	public class Object
 	{
-		public virtual string name { get; set; }
+		public string name;
 
 		public static T Instantiate<T>(T original) where T : Object
 		{
@@ -130,7 +129,6 @@ namespace UnityEngine
 	{
 		public GameObject gameObject { get; internal set; }
 		public Transform transform => gameObject.transform;
-		public override string name { get => gameObject.name; set => gameObject.name = value; }
 
 		public T GetComponent<T>()
 		{
@@ -322,22 +320,21 @@ namespace UnityEngine
 		public static double dspTime => Engine.clock;
 	}
 
-	/// <summary>Loads a local file URL in the background, as the real one downloads.</summary>
+	/// <summary>Reads a local file URL at once.</summary>
 	public class WWW : IDisposable
 	{
-		private readonly Task<AudioClip> load;
+		private readonly AudioClip clip;
 
 		public WWW(string url)
 		{
-			string file = url.Substring("file:///".Length);
-			load = Task.Run(() => AudioClip.Read(file));
+			clip = AudioClip.Read(url.Substring("file:///".Length));
 		}
 
-		public bool isDone => load.IsCompleted;
+		public bool isDone => clip != null;
 
 		public AudioClip GetAudioClipCompressed()
 		{
-			return load.Result;
+			return clip;
 		}
 
 		public void Dispose()
