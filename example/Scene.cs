@@ -19,8 +19,7 @@ public static class Scene
 	{
 		Run(Build(args));
 		Game_C game = Game_C.Instance;
-		int movers = MoverPooler.Instance.transform.Cast<Transform>().Count(t => t.GetComponent<Mover.Model>().state == MoverState.Active);
-		Console.WriteLine($"song {game.songPosition:0.00} s, timer {game.timer:0.00}, streak {game.currentStreak} (biggest {game.biggestStreak}), won {game.hasWon}, laps {game.numLaps}, movers active {movers}, scene requested {SceneManager.requested ?? "none"}");
+		Console.WriteLine($"song {game.songPosition:0.00} s, timer {game.timer:0.00}, streak {game.currentStreak} (biggest {game.biggestStreak}), won {game.hasWon}, laps {game.numLaps}, movers active {ActiveMovers()}, scene requested {SceneManager.requested ?? "none"}");
 	}
 
 	/// <summary>Builds a fresh scene and gives the seconds to run.</summary>
@@ -101,6 +100,11 @@ public static class Scene
 		{
 			Engine.Step(1f / 60f);
 		}
+	}
+
+	public static int ActiveMovers()
+	{
+		return MoverPooler.Instance.transform.Cast<Transform>().Count(t => t.GetComponent<Mover.Model>().state == MoverState.Active);
 	}
 
 	/// <summary>What the scene would hold in each sprite, object and label field left empty.</summary>

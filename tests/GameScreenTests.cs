@@ -24,18 +24,13 @@ public class GameScreenTests
 
 	static Game_C Game => Game_C.Instance;
 
-	static int ActiveMovers()
-	{
-		return MoverPooler.Instance.transform.Cast<Transform>().Count(t => t.GetComponent<Mover.Model>().state == MoverState.Active);
-	}
-
 	[Fact]
 	public void OriginalLevelPlaysToTheWin()
 	{
 		Scene.Build("2");
 		Scene.Run(2.5f);
 		Assert.True(Game.compAudio.isPlaying);
-		Assert.Equal(1, ActiveMovers());
+		Assert.Equal(1, Scene.ActiveMovers());
 		Scene.Run(61.5f);
 		Assert.False(Game.hasWon);
 		Scene.Run(0.2f);
@@ -96,7 +91,7 @@ public class GameScreenTests
 		Scene.Build("3");
 		Scene.Run(3.5f);
 		Assert.Equal(1, Game.currentStreak);
-		Assert.Equal(0, ActiveMovers());
+		Assert.Equal(0, Scene.ActiveMovers());
 		Scene.Run(61f);
 		Assert.False(Game.hasWon);
 		Assert.False(Game.canCount);
@@ -134,7 +129,7 @@ public class GameScreenTests
 		Scene.Build("--custom", level);
 		Scene.Run(65f);
 		Assert.True(Game.hasWon);
-		Assert.Equal(2, ActiveMovers());
+		Assert.Equal(2, Scene.ActiveMovers());
 		Assert.Equal(64f, SaveLoad.Instance.data.levels["custom-1"].time);
 		Assert.True(SteamUserStats.storedStats["ST_GLOBAL_INT_CUSTOM_LEVELS_PLAYED"] > 0);
 		Assert.Contains("ACH_COMPLETED_CUSTOM_LEVEL", SteamUserStats.storedAchievements);
@@ -149,14 +144,14 @@ public class GameScreenTests
 		Scene.Run(5.1f);
 		Game.canShoot = false;
 		Game.compPlayer.Shoot(Direction.Up);
-		Assert.Equal(3, ActiveMovers());
+		Assert.Equal(3, Scene.ActiveMovers());
 		Game.canShoot = true;
 		Game.compPlayer.Shoot(Direction.Up | Direction.Right);
 		Game.compPlayer.Shoot(Direction.Left);
 		Assert.Equal(2, Game.currentStreak);
 		Game.compPlayer.Shoot(Direction.Down);
 		Assert.Equal((0, 2), (Game.currentStreak, Game.biggestStreak));
-		Assert.Equal(0, ActiveMovers());
+		Assert.Equal(0, Scene.ActiveMovers());
 	}
 
 	[Fact]
@@ -168,10 +163,10 @@ public class GameScreenTests
 		Scene.Run(0.1f);
 		Assert.InRange(Game.timer, 0f, 0.2f);
 		Assert.InRange(Game.songPosition, 0f, 0.2f);
-		Assert.Equal(0, ActiveMovers());
+		Assert.Equal(0, Scene.ActiveMovers());
 		Assert.Equal(0f, SFX_C.Instance.compAudio.volume);
 		Scene.Run(2f);
-		Assert.Equal(1, ActiveMovers());
+		Assert.Equal(1, Scene.ActiveMovers());
 	}
 
 	[Fact]
@@ -195,11 +190,11 @@ public class GameScreenTests
 		Scene.Build("5");
 		Scene.Run(68f);
 		Assert.False(Game.inCinematic);
-		Assert.True(ActiveMovers() > 4);
+		Assert.True(Scene.ActiveMovers() > 4);
 		Scene.Run(32f);
 		Assert.Equal("Credits", SceneManager.requested);
 		Assert.Equal(32f, Camera.main.orthographicSize);
-		Assert.Equal(0, ActiveMovers());
+		Assert.Equal(0, Scene.ActiveMovers());
 	}
 
 	[Fact]
@@ -283,7 +278,7 @@ public class GameScreenTests
 		Scene.Run(1f);
 		Game.spawnRotation = 1;
 		Scene.Run(1.1f);
-		Assert.Equal(1, ActiveMovers());
+		Assert.Equal(1, Scene.ActiveMovers());
 		Game.compPlayer.Shoot(Direction.Left);
 		Assert.Equal(1, Game.currentStreak);
 		Scene.Run(3f);
