@@ -73,10 +73,10 @@ public static class Scene
 		game.compAudio = music;
 		//Depois de Game_C, para ler a posição da música já atualizada no quadro
 		game.pattern_spawner = new GameObject("Pattern Spawner").AddComponent<PatternSpawner>();
-		game.compPlayer = game.obj_player = new GameObject("Player").AddComponent<Player.Model>();
-		game.obj_player.gameObject.AddComponent<SpriteRenderer>();
-		game.obj_player.gameObject.AddComponent<Player_C>();
-		game.playerTransf = game.obj_player.transform;
+		game.compPlayer = new GameObject("Player").AddComponent<Player.Model>();
+		game.compPlayer.gameObject.AddComponent<SpriteRenderer>();
+		game.compPlayer.gameObject.AddComponent<Player_C>();
+		game.playerTransf = game.compPlayer.transform;
 		game.goWalls.AddComponent<Animator>();
 		game.goWalls.AddComponent<WallPulsing>();
 		game.goWhiteArea.AddComponent<WhiteAreaPulsing>();

@@ -99,7 +99,6 @@ namespace Controller
 		public Sprite sprWhiteAreaNormal, sprWhiteAreaRotated;
 		public GameObject goLeftArrowBorder, goUpArrowBorder;
 		public Player.Model compPlayer;
-		public Player.Model obj_player;
 
 		//Flag para pause a movimentacao/tiro durante creditos,
 		//evitando erros por fechar paredes muito rapidamente
@@ -411,7 +410,7 @@ namespace Controller
 		//	e não concluirmos ela, no entanto mantermos o jogador rotacionando as paredes
 		private IEnumerator ExecuteFalseWinning()
 		{
-			obj_player.StopPulsing();
+			compPlayer.StopPulsing();
 			goWalls.GetComponent<WallPulsing>().StopPulsing();
 			//Paramos o timer 
 			canCount = false;
@@ -439,7 +438,7 @@ namespace Controller
 			canCount = true;
 
 			//Reativamos o pulso do player para continuar o ciclo do jogo
-			obj_player.ResumePulsing();
+			compPlayer.ResumePulsing();
 			goWalls.GetComponent<WallPulsing>().ResumePulsing();
 		}
 
@@ -533,7 +532,7 @@ namespace Controller
 			}
 
 			//Desativa o pulso do player
-			obj_player.StopPulsing();
+			compPlayer.StopPulsing();
 			goWalls.GetComponent<WallPulsing>().StopPulsing();
 
 			//Update achievements and stats to server
@@ -553,7 +552,7 @@ namespace Controller
 		private IEnumerator WaitForEnding()
 		{
 			SFX_C.Instance.SetVolume(1f);
-			obj_player.Fade(0f);
+			compPlayer.Fade(0f);
 			GUI_C.Instance.HideComboLabel();
 			GUI_C.Instance.HideComboNumberLabel();
 			GUI_C.Instance.FadeTimer(0f, 0.3f);
