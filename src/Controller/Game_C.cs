@@ -356,7 +356,7 @@ namespace Controller
 			// follows the audio clock instead of frame time; e.g. 441000 samples at 44100 Hz gives
 			// 10 s.
 			if (compAudio.clip != null)
-				songPosition = (float)compAudio.timeSamples / ((float)compAudio.clip.frequency);
+				songPosition = (float)compAudio.timeSamples / compAudio.clip.frequency;
 
 			if (Overlord.Instance.currentLevel == 6 && !Overlord.Instance.isCustomLevel)
 			{
@@ -516,9 +516,9 @@ namespace Controller
 			int levelNumber = Overlord.Instance.isCustomLevel ? Overlord.Instance.currentCustomLevel : Overlord.Instance.currentLevel;
 			// The saved time encodes the level in its tenths, e.g. level 3 saves 64.3; custom
 			// levels always save 64.
-			float fortuneCookieTime = Overlord.Instance.isCustomLevel ? 64f : 64f + (float) Overlord.Instance.currentLevel / 10f;
-			Debug.Log("saving time for level " + Overlord.Instance.currentLevel + " as " + fortuneCookieTime);
-			SaveLoad.Instance.SetLevelAsCompleted(levelNumber, fortuneCookieTime, rankObtained, Overlord.Instance.isCustomLevel);
+			float savedTime = Overlord.Instance.isCustomLevel ? 64f : 64f + Overlord.Instance.currentLevel / 10f;
+			Debug.Log("saving time for level " + Overlord.Instance.currentLevel + " as " + savedTime);
+			SaveLoad.Instance.SetLevelAsCompleted(levelNumber, savedTime, rankObtained, Overlord.Instance.isCustomLevel);
 			SaveLoad.Instance.Save();
 
 			// The all-levels perfect achievement is checked only after Save, so the level just
