@@ -84,8 +84,8 @@ public class AutomaticShooter : MonoBehaviour
 		{
 			string direction = jsonData [patternID] [index] [_DIR].Value.ToUpper ();
 			Enums.Direction dir = Helper.String_To_Direction (direction);
-			Enums.Direction InvertedDir = Helper.AddRotationToDirection ( dir , rotation);
-			this.GetComponent<Player.Model> ().Shoot (InvertedDir);}
+			Enums.Direction rotatedDir = Helper.AddRotationToDirection ( dir , rotation);
+			this.GetComponent<Player.Model> ().Shoot (rotatedDir);}
 	}
 
 
